@@ -78,7 +78,7 @@ namespace FT.MutualFundBL
             gnrResponse.ResponseDataset.Tables.Add(GetTable("select folio_no, folio_no || ' - ' || units || ' units' as folio_text from holdings"
                 + " where client_id = @p0 and group_id = @p1 and scheme_code = @p2 and amc_code = @p3 and (@p4 = '' or folio_no = @p4)",
                 strConString, strUserId, strGroupId, strSchemeCode, strAMCCode, strFolioNo ?? string.Empty));
-            gnrResponse.ResponseDataset.Tables.Add(GetTable("select frequency, min_amount, min_installments from scheme_swp where scheme_code = @p0",
+            gnrResponse.ResponseDataset.Tables.Add(GetTable("select * from scheme_swp where scheme_code = @p0",
                 strConString, strSchemeCode));
             gnrResponse.ResponseStatus = true;
             return gnrResponse;
@@ -98,7 +98,7 @@ namespace FT.MutualFundBL
         public static GenericResponse SubmitTransaction(TransactionDetails objTransactionDetails, string strOEUIMode, string strConString)
         {
             GenericResponse gnrResponse = new GenericResponse();
-            DataTable dtSWP = GetTable("select min_amount, min_installments from scheme_swp where scheme_code = @p0 and frequency = @p1",
+            DataTable dtSWP = GetTable("select * from scheme_swp where scheme_code = @p0 and frequency = @p1",
                 strConString, objTransactionDetails.SchemeCode, objTransactionDetails.Frequency);
             if (dtSWP.Rows.Count == 0)
             {

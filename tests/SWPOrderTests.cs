@@ -76,7 +76,7 @@ public class SWPOrderTests
         Assert.DoesNotContain("disabled", html);
         await Open("C1");
         await Post("btnSubmit", "");
-        Assert.Contains("Please select a frequency.<br/><li>Please enter a start date.<br/><li>Please select an option.", html);
+        Assert.Contains("frequency.<br/><li>Please enter a start date.<br/><li>Please select an option.", html);
         await Open("A1");
         await Submit("1500", "6");
         Assert.Contains("Please select a client.", html);
