@@ -76,8 +76,8 @@ namespace FT.MutualFundBL
         {
             GenericResponse gnrResponse = new GenericResponse();
             gnrResponse.ResponseDataset.Tables.Add(GetTable("select folio_no, folio_no || ' - ' || units || ' units' as folio_text from holdings"
-                + " where client_id = @p0 and group_id = @p1 and scheme_code = @p2 and amc_code = @p3 and (@p4 = '' or folio_no = @p4)",
-                strConString, strUserId, strGroupId, strSchemeCode, strAMCCode, strFolioNo ?? string.Empty));
+                + " where client_id = @p0 and group_id = @p1 and scheme_code = @p2 and amc_code = @p3 and (@p4 = '' or folio_no = @p4) and exch_code = @p5",
+                strConString, strUserId, strGroupId, strSchemeCode, strAMCCode, strFolioNo ?? string.Empty, intExchCode));
             gnrResponse.ResponseDataset.Tables.Add(GetTable("select * from scheme_swp where scheme_code = @p0",
                 strConString, strSchemeCode));
             gnrResponse.ResponseStatus = true;

@@ -19,7 +19,6 @@ public class SignIn : IHttpHandler, IRequiresSessionState
         {
             UserId = nvcQuery["UserId"],
             GroupId = nvcQuery["GroupId"],
-            XPlazaGroupId = nvcQuery["XPlazaGroupId"],
             IsAdmin = nvcQuery["Admin"] == "1",
             UserInfo = new UserInfo { MFConString = ConfigurationManager.ConnectionStrings["MFConString"].ConnectionString }
         };

@@ -47,11 +47,11 @@ public class SWPOrderTests
     [Fact]
     public async Task Admin_OpensForClient_OrPicksOneOnTheMaster()
     {
-        await Open("A1", "SchemeCode=S1&AMCCode=A1&EC=1&ClientId=C2&GroupId=G2");
+        await Open("A1", "SchemeCode=S1&AMCCode=A1&EC=2&ClientId=C2&GroupId=G2");
         Assert.Matches("txtClientId\" [^>]*disabled(.|\n)*>F21 - 120 units<(.|\n)*<td>Monthly</td><td>1000</td>", html);
         await Open("A1");
         Assert.DoesNotContain("units", html);
-        await Post("txtClientId", "C2", "ddlGroupId", "G2", "btnGetClient", "");
+        await Post("txtClientId", "C2", "ddlGroupId", "G2", "ddlExchange", "2", "btnGetClient", "");
         Assert.Matches(">F21 - 120 units<(.|\n)*<td>Monthly</td><td>1000</td>", html);
     }
 

@@ -214,7 +214,7 @@ public partial class MF_frmSWPTransaction : BasePage, System.Web.SessionState.IR
                                               string strFolioNo, string strTransactionMode, TransactionDetails objTransactionDetails)
     {
         GenericResponse gnrResponse = MFManager.GetUserAMCDetails(strUserId, strGroupId,
-            Convert.ToInt32("1"), strSchemeCode, strAMCCode, strFolioNo,
+            Convert.ToInt32(strExchCode), strSchemeCode, strAMCCode, strFolioNo,
             "P", "Y", "SWP", SessionManager.GetLoggedinUser.UserInfo.MFConString);
 
         Master.TransactionType = "SWP";

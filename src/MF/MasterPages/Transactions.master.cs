@@ -98,14 +98,12 @@ public partial class MF_MasterPages_Transactions : System.Web.UI.MasterPage
         lblScheme.Text = drScheme["scheme_name"] + " (" + drScheme["amc_name"] + "), NAV " + drScheme["nav"] + " on " + drScheme["nav_date"];
     }
 
-    // The client's folios
     public void SetUserSchemeDetails(DataSet dsUser, string strTransactionMode, TransactionDetails objTransactionDetails)
     {
         ddlFolioNo.DataSource = dsUser.Tables[0];
         ddlFolioNo.DataBind();
     }
 
-    // A client must be chosen
     public bool OnSubmit()
     {
         if (ClientId.Length == 0)
