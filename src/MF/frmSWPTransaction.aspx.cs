@@ -284,6 +284,7 @@ public partial class MF_frmSWPTransaction : BasePage, System.Web.SessionState.IR
         catch (Exception ex)
         {
             ErrorLog.WriteLog("frmSWPTransaction.aspx", "btnSubmit_Click", ex.ToString());
+            Master.SetErrorMessage(MsgManager.GetMsgCodeValue("MF45"), false);
         }
     }
 
