@@ -122,7 +122,7 @@ public partial class MF_frmSWPTransaction : BasePage, System.Web.SessionState.IR
                     else if (!string.IsNullOrEmpty(nvcCollection["TransactionMode"]))
                     {
                         hidTransactionMode.Value = nvcCollection["TransactionMode"];
-                        if (!string.IsNullOrEmpty(nvcCollection["TransactionNo"]))
+                        if (nvcCollection["TransactionNo"] != null)
                         {
                             strTransactionNo = nvcCollection["TransactionNo"];
                             if (strTransactionNo.Length > 0)
