@@ -218,7 +218,7 @@ public partial class MF_frmSWPTransaction : BasePage, System.Web.SessionState.IR
             "P", "Y", "SWP", SessionManager.GetLoggedinUser.UserInfo.MFConString);
 
         Master.TransactionType = "SWP";
-        SysOEGridUC.TransactionType = "SWP".ToString();
+        SysOEGridUC.TransactionType = "SWP";
         if (strTransactionMode == "2")
         {
             hidOrderTime.Value = objTransactionDetails.LastUpdateTime;
