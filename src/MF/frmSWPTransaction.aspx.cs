@@ -331,9 +331,7 @@ public partial class MF_frmSWPTransaction : BasePage, System.Web.SessionState.IR
         objTransactionDetails.Option = rblSWPOptions.SelectedValue;
 
 
-        GenericResponse gnrResponse = Master.SubmitTransaction(objTransactionDetails, strOEUIMode);
-
-        return gnrResponse;
+        return Master.SubmitTransaction(objTransactionDetails, strOEUIMode);
 
     }
 
